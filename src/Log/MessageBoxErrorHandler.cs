@@ -1,0 +1,49 @@
+using System;
+using System.Windows.Forms; // Form
+
+namespace mixibrowse.Log
+{
+	/// <summary>
+	/// Log.ErrorAppended に紐付いてエラー発生時に MessageBoxを表示する。
+	/// </summary>
+	public class MessageBoxErrorHandler : IDisposable
+	{
+		Log log;
+		Form form;
+
+		SimpleLogAppendedHandler handler;
+		public SimpleLogAppendedHandler Handler{ get{ return this.handler; } }
+
+		/// <summary>
+		/// This constructor does not subscribe. Handler is exposed so the caller can attach it.
+		/// </summary>
+		public MessageBoxErrorHandler( Form form )
+		{
+			this.form = form;
+			handler = new SimpleLogAppendedHandler( ErrorAppended );
+		}
+
+		public MessageBoxErrorHandler( Form form, Log log ) : this( form )
+		{
+			this.log = log;
+			log.ErrorAppended += handler;
+		}
+
+		public void Detach()
+		{
+			log.ErrorAppended -= handler;
+		}
+
+		void ErrorAppended( string val, string title )
+		{
+			// For example, title "ダウンロード処理" becomes "mixiブラウザ(仮) : ダウンロード処理".
+			title = "mixiブラウザ(仮)" + (title != string.Empty ? " : " + title : "" );
+			MessageBox.Show( form, val, title );
+		}
+
+		public void Dispose()
+		{
+			log.ErrorAppended -= handler;
+		}
+	}
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using SHDocVw;
+
+
+namespace mixibrowse.ui {
+	/// <summary>
+	/// MxWebBrowser の概要の説明です。
+	/// </summary>
+	public class MxWebBrowser : AxSHDocVw.AxWebBrowser {
+		/// <summary>
+		/// ブラウザが戻れるかどうかを調べます。
+		/// </summary>
+		public bool Backable {
+			get {
+				return this.backable;
+			}
+		}
+		/// <summary>
+		/// ブラウザが進めるかどうかを調べます。
+		/// </summary>
+		public bool Forwardable {
+			get {
+				return this.forwardable;
+			}
+		}
+		/// <summary>
+		/// このブラウザを含むタブコントロールの項目を取得します。
+		/// </summary>
+		public Tab Tab {
+			get {
+				return this.tab;
+			}
+		}
+
+
+		/// <summary>
+		/// Command 1 carries the forward state and command 2 the back state. The handlers fire only
+		/// when the value actually changes, so repeated notifications are filtered out.
+		/// </summary>
+		private void OnCommandStatusChange(object sender, AxSHDocVw.DWebBrowserEvents2_CommandStateChangeEvent e) {
+			switch (e.command) {
+				case 1 :
+					//
+					bool fowardChanged = this.forwardable != e.enable;
+					//
+					this.forwardable = e.enable;
+					//
+					if(fowardChanged && this.fowardableChangedHandler != null) {
+						this.fowardableChangedHandler(this, this.forwardable);
+					}
+					//
+					break ;
+				case 2 :
+					//
+					bool backableChanged = this.backable != e.enable;
+					//
+					this.backable = e.enable;
+					//
+					if (backableChanged && this.backableChangedHandler != null) {
+						this.backableChangedHandler(this, this.backable);
+					}
+					//
+					break ;
+			}
+		}
+
+
+		/// <summary>
+		/// Stops the HTTP manager's work when the window closes.
+		/// </summary>
+		private void MxWebBrowser_WindowClosing(object sender, AxSHDocVw.DWebBrowserEvents2_WindowClosingEvent e) {
+			this.httpManager.Stop();
+		}
+
+
+		/// <summary>
+		/// Shows the manager's downloading URL on the tab as soon as a download starts.
+		/// </summary>
+		private void MxWebBrowser_DownloadBegin(object sender, EventArgs e) {
+			//
+			this.tab.Url = this.httpManager.DownloadingUrl;
+		}
+
+		private void MxWebBrowser_TitleChange(object sender, AxSHDocVw.DWebBrowserEvents2_TitleChangeEvent e) {
+			//
+			this.tab.Title = e.text;
+		}
+
+		private void MxWebBrowser_NavigateComplete2(object sender, AxSHDocVw.DWebBrowserEvents2_NavigateComplete2Event e) {
+			//
+			this.FocusToHtml();
+		}
+
+
+		/// <summary>
+		/// 指定した URL を開きます。
+		/// </summary>
+		/// <param name="url"></param>
+		public void Navigate(string url) {
+			// Navigate2 takes every argument by ref as object, so each one needs its own local.
+			// Null leaves flags, frame, post data and headers unset.
+			object url2 = url;
+			object obj2 = null;
+			object obj3 = null;
+			object obj4 = null;
+			object obj5 = null;
+			//
+			this.Navigate2(ref url2, ref obj2, ref obj3, ref obj4, ref obj5);
+		}
+
+		/// <summary>
+		/// ナビゲートを中止します。
+		/// </summary>
+		public override void Stop() {
+			//
+			if (!this.httpManager.Stop()) {
+				//
+				base.Stop();
+			}
+			//
+		}
+		/// <summary>
+		/// ナビゲートを中止します。
+		/// </summary>
+		public void StopNavigate() {
+			//
+			base.Stop();
+		}
+
+
+		/// <summary>
+		/// The manager gets the first chance to reload; the control's own refresh runs only when
+		/// Reload returns false.
+		/// </summary>
+		public override void Refresh2(ref object level) {
+			if (!this.httpManager.Reload(ref level)) {
+				base.Refresh2(ref level);
+			}
+		}
+
+
+		/// <summary>
+		/// Returns false when there is no HTML document yet or focusing fails, instead of throwing.
+		/// </summary>
+		public bool FocusToHtml() {
+			//
+			try {
+				//
+				IHTMLDocument2 document = (IHTMLDocument2)this.Document;
+				//
+				IHTMLWindow2 window = (IHTMLWindow2)document.parentWindow;
+				//
+				window.focus();
+				//
+				return true;
+			}
+			catch(Exception) {
+				//
+				return false;
+			}
+		}
+
+
+		/// <summary>
+		/// Casting the Document throws if it does not implement IOleCommandTarget; there is no
+		/// catch here.
+		/// </summary>
+		public void Exec(uint nCmdId, uint nCmdExecOpt, ref object pvaIn, ref object pvaOut) {
+			object objec = new object();
+			//
+			IOleCommandTarget target = (IOleCommandTarget)this.Document;
+
+			target.Exec(ref this.IOleCommandTargetGuid, nCmdId, nCmdExecOpt, ref pvaIn, ref pvaOut);
+		}
+
+		private System.Guid IOleCommandTargetGuid;
+
+		private mixibrowse.Http.MixiHttpManager httpManager;
+
+		private bool backable;
+		private bool forwardable;
+
+		private Tab tab;
+        private BrowserBooleanChanged fowardableChangedHandler;
+        private BrowserBooleanChanged backableChangedHandler;
+
+		public event BrowserBooleanChanged FowardableChanged {
+			// Synchronized accessors lock on the instance, so concurrent add and remove calls
+			// cannot lose a handler.
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				fowardableChangedHandler = (BrowserBooleanChanged)Delegate.Combine(fowardableChangedHandler, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				fowardableChangedHandler = (BrowserBooleanChanged)Delegate.Remove(fowardableChangedHandler, value);
+			}
+		}
+		public event BrowserBooleanChanged BackableChanged {
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add {
+				backableChangedHandler = (BrowserBooleanChanged)Delegate.Combine(backableChangedHandler, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove {
+				backableChangedHandler = (BrowserBooleanChanged)Delegate.Remove(backableChangedHandler, value);
+			}
+		}
+	}
+}
