@@ -10,9 +10,13 @@ namespace mixibrowse.Object
     {
         
         /// <summary>
-        /// Never read or changed in the code shown, so comments get no ID from it.
+        /// Each new comment takes the next number as its ID.
         /// </summary>
         private static int idCounter = 0;
+
+        public Comment() : base(Convert.ToString(System.Threading.Interlocked.Increment(ref idCounter)), MixiObjectType.Comment)
+        {
+        }
         
         /// <summary>
         /// コメントされた時刻を設定、または取得します。

@@ -176,10 +176,11 @@ namespace mixibrowse.Object
 
 
         /// <summary>
-        /// The body is empty, so calling this leaves BirthYear unchanged.
+        /// 年齢から生年を設定します。
         /// </summary>
         public void SetBirthYearFromAge(int age)
         {
+            BirthYear = DateTime.Now.Year - age;
         }
     }    
 }

@@ -292,7 +292,7 @@ namespace mixibrowse.ui
 		private void panel_Resize(object sender, System.EventArgs e)
 		{
 			// Repaints the whole panel on resize so the sunken border is redrawn at the new size.
-			panel.Invalidate(null, false);
+			panel.Invalidate(false);
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace mixibrowse.ui
 							DateTime.Now.ToString("T"),
 							title,
 							val},
-				type == Log.LogType.ALERT ? 
+				type == Log.LogType.Error ? 
 					(int)ImageIndexInfo.ALERT : (int)ImageIndexInfo.INFORMATION);
 			listView.Items.Add(item);
 			// Scrolls to the newest entry after each append; the list is never empty here, so the

@@ -36,6 +36,18 @@ namespace mixibrowse.ui {
 		}
 
 
+		public MxWebBrowser(Tab tab) {
+			this.tab = tab;
+			// MSHTML's command group, which Exec's commands 1 (find) and 2 (view source) belong to.
+			this.IOleCommandTargetGuid = new System.Guid("DE4BA900-59CA-11CF-9592-444553540000");
+			this.httpManager = new mixibrowse.Http.MixiHttpManager(this);
+			this.CommandStateChange += new AxSHDocVw.DWebBrowserEvents2_CommandStateChangeEventHandler(this.OnCommandStatusChange);
+			this.WindowClosing += new AxSHDocVw.DWebBrowserEvents2_WindowClosingEventHandler(this.MxWebBrowser_WindowClosing);
+			this.DownloadBegin += new EventHandler(this.MxWebBrowser_DownloadBegin);
+			this.TitleChange += new AxSHDocVw.DWebBrowserEvents2_TitleChangeEventHandler(this.MxWebBrowser_TitleChange);
+			this.NavigateComplete2 += new AxSHDocVw.DWebBrowserEvents2_NavigateComplete2EventHandler(this.MxWebBrowser_NavigateComplete2);
+		}
+
 		/// <summary>
 		/// Command 1 carries the forward state and command 2 the back state. The handlers fire only
 		/// when the value actually changes, so repeated notifications are filtered out.

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using mixibrowse;
-using mixibrowse.xml;
 using mixibrowse.Object;
 
 namespace mixibrowse.ui
@@ -547,7 +546,7 @@ namespace mixibrowse.ui
 
 		private void panel_Resize(object sender, EventArgs e) {
 			// Repaints the whole panel on resize so the 3D border is redrawn at the new edges.
-			panel1.Invalidate(null, false);
+			panel1.Invalidate(false);
 		}
 
 		private void toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e) {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using mixibrowse.Object;
-using mixibrowse.xml;
 
 namespace mixibrowse.ui.sidebar
 {

@@ -1,0 +1,7 @@
+namespace mixibrowse.ui.sidebar
+{
+	public interface ISideBarComponent
+	{
+		void Update(bool recursive);
+	}
+}
