@@ -8,6 +8,7 @@ namespace mixibrowse.Tests
 {
 	/// <summary>
 	/// Starts the program's shared objects over a fresh folder, as Main does, and collects the log.
+	/// Scripts are written in Shift_JIS, as Script.Compile reads them.
 	/// </summary>
 	public abstract class TestBase : IDisposable
 	{
@@ -24,7 +25,7 @@ namespace mixibrowse.Tests
 
 		protected void WriteScript(string kind, string fileName, string code)
 		{
-			File.WriteAllText(Path.Combine(Settings.ScriptsPath, kind, fileName), code);
+			File.WriteAllText(Path.Combine(Settings.ScriptsPath, kind, fileName), code, System.Text.Encoding.GetEncoding(932));
 		}
 
 		public void Dispose()
