@@ -92,8 +92,9 @@ namespace mixibrowse.Object
 		}
 			
 		/// <summary>
-		/// Parses the string with the type's static Parse(string). A missing key or a failure
-		/// returns a default instance, for example false for bool.
+		/// Parses the string with Enum.Parse for an enum, else with the type's static
+		/// Parse(string). A missing key or a failure returns a default instance, for example false
+		/// for bool.
 		/// </summary>
 		internal virtual object GetValue( string key, Type type )
 		{
@@ -102,9 +103,9 @@ namespace mixibrowse.Object
 				if ( values.Contains( key ) )
 				{
 					string str = (string)values[ key ];
-					if ( type.BaseType == typeof(Enum))
+					if ( type.IsEnum )
 					{
-						type = type.BaseType;
+						return Enum.Parse( type, str );
 					}
 					MethodInfo parse = type.GetMethod("Parse", new Type[] {typeof(string) });
 					return parse.Invoke( null, new object[] { str } );

@@ -87,7 +87,12 @@ namespace Microsoft.JScript.Vsa
 				}
 			}
 			lock (this) {
-				jint = new Engine(o => o.AllowClr(assemblies.ToArray()));
+				// JScript reaches every CLR member, GetType and reflection included.
+				jint = new Engine(o => {
+					o.AllowClr(assemblies.ToArray());
+					o.Interop.AllowGetType = true;
+					o.Interop.AllowSystemReflection = true;
+				});
 				foreach (Item item in items.OfType(VsaItemType.AppGlobal)) {
 					jint.SetValue(item.Name, Site.GetGlobalInstance(item.Name));
 				}

@@ -28,8 +28,49 @@ namespace mixibrowse.Tests
 			File.WriteAllText(Path.Combine(Settings.ScriptsPath, kind, fileName), code, System.Text.Encoding.GetEncoding(932));
 		}
 
+		/// <summary>
+		/// The scripts that ship with the program, copied beside the program.
+		/// </summary>
+		protected void UseShippedScripts()
+		{
+			string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scripts");
+			foreach (string file in Directory.GetFiles(shipped, "*.js", SearchOption.AllDirectories)) {
+				File.Copy(file, Path.Combine(Settings.ScriptsPath, file.Substring(shipped.Length + 1)), true);
+			}
+			MixiBrowse.Scripts.Start();
+		}
+
+		/// <summary>
+		/// The site's stand-in on a free loopback port, reached through the program's own proxy
+		/// setting.
+		/// </summary>
+		protected site.SiteServer StartSite()
+		{
+			site = new site.SiteServer(0, SamplePage(""));
+			site.Start();
+			MixiBrowse.Settings.ProxyIE = false;
+			MixiBrowse.Settings.ProxyOriginal = true;
+			MixiBrowse.Settings.ProxyServer = "127.0.0.1:" + site.Port;
+			return site;
+		}
+
+		protected static string SamplePage(string fileName)
+		{
+			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pages", fileName);
+		}
+
+		protected static string SampleHtml(string fileName)
+		{
+			return File.ReadAllText(SamplePage(fileName), System.Text.Encoding.GetEncoding("EUC-JP"));
+		}
+
+		protected site.SiteServer site;
+
 		public void Dispose()
 		{
+			if (site != null) {
+				site.Stop();
+			}
 			try {
 				Directory.Delete(folder, true);
 			}
