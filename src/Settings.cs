@@ -38,7 +38,7 @@ namespace mixibrowse
 		public static string ScriptsPath { get { return Path.Combine(BasePath, "scripts"); } }
 
 		// スタートアップ
-		public string StartUpUrl = UrlPrefix + "home.pl";
+		public string StartUpUrl = UrlPrefix;
 
 		// ウインドウ
 		public bool WindowAddressbar = false;

@@ -36,6 +36,12 @@ namespace mixibrowse.Log
 
 		void ErrorAppended( string val, string title )
 		{
+			// Errors also come from download and tour threads; the box is shown on the form's.
+			if ( form.InvokeRequired )
+			{
+				form.BeginInvoke( handler, new object[] { val, title } );
+				return;
+			}
 			// For example, title "ダウンロード処理" becomes "mixiブラウザ(仮) : ダウンロード処理".
 			title = "mixiブラウザ(仮)" + (title != string.Empty ? " : " + title : "" );
 			MessageBox.Show( form, val, title );

@@ -252,8 +252,9 @@ namespace mixibrowse.ui
 		{
 			// The list can already hold entries if logging was attached before the control loaded,
 			// so the view jumps to the last one.
+			// Mono's ListView can't scroll before its first layout, so the scroll waits for it.
 			if(this.listView.Items.Count > 0)
-				this.listView.EnsureVisible(Math.Max(listView.Items.Count - 1, 0));
+				BeginInvoke((MethodInvoker)delegate { this.listView.EnsureVisible(Math.Max(listView.Items.Count - 1, 0)); });
 		}
 
 		private void menuCopy_Click(object sender, System.EventArgs e)
@@ -462,6 +463,12 @@ namespace mixibrowse.ui
 
 		private void LogEventHandler(Log.LogType type, string val, string title)
 		{
+			// Entries also come from download and tour threads; the list is changed on its own.
+			if(InvokeRequired)
+			{
+				BeginInvoke(new Log.LogAppendedHandler(LogEventHandler), new object[]{type, val, title});
+				return;
+			}
 			// Subitem order is time, title, message, matching the column order time, state,
 			// content set in InitializeComponent.
 			ListViewItem item = new ListViewItem(

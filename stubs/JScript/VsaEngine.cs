@@ -12,6 +12,7 @@ using Jint;
 using Jint.Native;
 using Jint.Native.Function;
 using Jint.Native.Object;
+using Jint.Runtime.Interop;
 using Microsoft.Vsa;
 
 namespace Microsoft.JScript.Vsa
@@ -92,6 +93,11 @@ namespace Microsoft.JScript.Vsa
 					o.AllowClr(assemblies.ToArray());
 					o.Interop.AllowGetType = true;
 					o.Interop.AllowSystemReflection = true;
+					// A declared property is read by its name, as in JScript; Jint would ask a string
+					// indexer first.
+					o.Interop.TypeResolver = new TypeResolver {
+						MemberFilter = member => !(member is PropertyInfo && ((PropertyInfo)member).GetIndexParameters().Length > 0)
+					};
 				});
 				foreach (Item item in items.OfType(VsaItemType.AppGlobal)) {
 					jint.SetValue(item.Name, Site.GetGlobalInstance(item.Name));

@@ -188,14 +188,25 @@ namespace AxSHDocVw
 		}
 
 		/// <summary>
-		/// Runs on the control's thread: a worker's call waits here until the page is shown.
+		/// Runs on the control's thread. Like the real control, a navigation asked for from another
+		/// thread starts and returns at once, and Busy stays true until it is over.
 		/// </summary>
 		void Go(string url, object flags, object targetFrameName, object postData, object headers)
 		{
 			if (InvokeRequired) {
-				Invoke((MethodInvoker)delegate { Go(url, flags, targetFrameName, postData, headers); });
+				busy = true;
+				BeginInvoke((MethodInvoker)delegate { Go(url, flags, targetFrameName, postData, headers); });
 				return;
 			}
+			try {
+				Navigate(url, flags, targetFrameName, postData, headers);
+			} finally {
+				busy = false;
+			}
+		}
+
+		void Navigate(string url, object flags, object targetFrameName, object postData, object headers)
+		{
 			DWebBrowserEvents2_BeforeNavigate2Event e = new DWebBrowserEvents2_BeforeNavigate2Event(
 				this, url, flags, targetFrameName, postData, headers, false);
 			if (BeforeNavigate2 != null) {
@@ -239,7 +250,7 @@ namespace AxSHDocVw
 				if (document == null) {
 					document = new TextDocument(view);
 				}
-				statusText = url;
+				statusText = "ページが表示されました";
 				if (NavigateComplete2 != null) {
 					NavigateComplete2(this, new DWebBrowserEvents2_NavigateComplete2Event(this, url));
 				}
@@ -292,6 +303,7 @@ namespace AxSHDocVw
 			public void focus()
 			{
 				view.Focus();
+				view.Select(0, 0);
 			}
 
 			public void Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn, ref object pvaOut)
