@@ -31,6 +31,11 @@ namespace mixibrowse.script
             // Parsers are tried in collection order and the first MixiPage result wins; later
             // parsers are not called.
             foreach(Script parser in this) {
+                // Invoke refuses a disabled script, so a parser switched off in the dialog is
+                // passed over.
+                if (!parser.Enabled) {
+                    continue;
+                }
                 object obj = parser.Invoke("Parse", args);
                 if (obj != null && obj is MixiPage) {
                     return obj as MixiPage;

@@ -185,6 +185,9 @@ namespace mixibrowse.ui {
 			// Windows フォーム デザイナ サポートに必要です。
 			//
 			InitializeComponent();
+			// Mono measures the designer's font otherwise and would scale the window, and the size
+			// restored by LoadSettings with it, at every start.
+			this.AutoScale = false;
 			this.logHandler = new mixibrowse.Log.MessageBoxErrorHandler(this, MixiBrowse.Log);
 			this.logForm.Attach();
 

@@ -36,6 +36,22 @@ class person {
 		}
 
 		[Fact]
+		public void ParserSwitchedOffIsSavedStoppedAndPassedOver()
+		{
+			WriteScript("parser", "person.js", PersonParser);
+			MixiBrowse.Scripts.Start();
+			ParserScriptCollection parsers = MixiBrowse.Scripts.ParserScriptCollection;
+
+			parsers[0].Enabled = false;
+			parsers.Save();
+			parsers.RunEnabledItem();
+
+			Assert.False(parsers[0].IsRunning);
+			Assert.Equal("False\tperson.js", System.IO.File.ReadAllText(System.IO.Path.Combine(parsers.FolderPath, "index.txt")).Trim());
+			Assert.Null(parsers.Parse("http://mixi.jp/show_friend.pl?id=12", "<title>花子</title>"));
+		}
+
+		[Fact]
 		public void UtilityClassIsCallableFromAParser()
 		{
 			WriteScript("util", "Text.js", "class Text { static Upper(s) { return s.toUpperCase(); } }");
