@@ -67,6 +67,8 @@ namespace mixibrowse.Tests
 			Assert.Equal("はじめまして、花子です。\r\n猫と散歩が好きです。", person.Introduction);
 			Assert.Equal("http://img.mixi.jp/photo/member/2.jpg", person.Photo);
 			Assert.Equal(12, person.MyMixiCount);
+			Assert.Null(MixiBrowse.Scripts.ParserScriptCollection.Parse(
+				"http://mixi.jp/show_friend.pl?id=9", SampleHtml("top.html")));
 		}
 
 		[Fact]

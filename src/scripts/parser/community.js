@@ -1,7 +1,7 @@
 // Community pages (view_community.pl?id=N) into the cached Community.
 class community {
 	Parse(path, html) {
-		if (!/^view_community\.pl\?/.test(path)) {
+		if (!/^view_community\.pl\?/.test(path) || html.indexOf('<table class="community"') < 0) {
 			return null;
 		}
 		var page = cache.GetCommunity(ParseUtil.Query(path, 'id'));

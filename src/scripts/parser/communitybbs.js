@@ -1,7 +1,7 @@
 // Community topic pages (view_bbs.pl?id=N&comm_id=M) into the cached CommunityBBS.
 class communitybbs {
 	Parse(path, html) {
-		if (!/^view_bbs\.pl\?/.test(path)) {
+		if (!/^view_bbs\.pl\?/.test(path) || html.indexOf('<table class="bbs"') < 0) {
 			return null;
 		}
 		var page = cache.GetCommunityBBS(ParseUtil.Query(path, 'id'));

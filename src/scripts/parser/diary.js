@@ -1,7 +1,7 @@
 // Diary pages (view_diary.pl?id=N&owner_id=M) into the cached Diary.
 class diary {
 	Parse(path, html) {
-		if (!/^view_diary\.pl\?/.test(path)) {
+		if (!/^view_diary\.pl\?/.test(path) || html.indexOf('<table class="diary"') < 0) {
 			return null;
 		}
 		var page = cache.GetDiary(ParseUtil.Query(path, 'id'));

@@ -1,7 +1,7 @@
 // Profile pages (show_friend.pl?id=N) into the cached Person.
 class person {
 	Parse(path, html) {
-		if (!/^show_friend\.pl\?/.test(path)) {
+		if (!/^show_friend\.pl\?/.test(path) || html.indexOf('<table class="profile"') < 0) {
 			return null;
 		}
 		var O = ParseUtil.Objects;
