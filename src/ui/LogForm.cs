@@ -251,8 +251,7 @@ namespace mixibrowse.ui
 		private void LogForm_Load(object sender, System.EventArgs e)
 		{
 			// The list can already hold entries if logging was attached before the control loaded,
-			// so the view jumps to the last one.
-			// Mono's ListView can't scroll before its first layout, so the scroll waits for it.
+			// so the view jumps to the last one, once Mono's ListView has had its first layout.
 			if(this.listView.Items.Count > 0)
 				BeginInvoke((MethodInvoker)delegate { this.listView.EnsureVisible(Math.Max(listView.Items.Count - 1, 0)); });
 		}

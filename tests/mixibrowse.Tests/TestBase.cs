@@ -13,6 +13,7 @@ namespace mixibrowse.Tests
 	public abstract class TestBase : IDisposable
 	{
 		protected readonly string folder;
+		site.SiteServer siteServer;
 		protected readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
 
 		protected TestBase()
@@ -44,14 +45,13 @@ namespace mixibrowse.Tests
 		/// The site's stand-in on a free loopback port, reached through the program's own proxy
 		/// setting.
 		/// </summary>
-		protected site.SiteServer StartSite()
+		protected void StartSite()
 		{
-			site = new site.SiteServer(0, SamplePage(""));
-			site.Start();
+			siteServer = new site.SiteServer(0, SamplePage(""));
+			siteServer.Start();
 			MixiBrowse.Settings.ProxyIE = false;
 			MixiBrowse.Settings.ProxyOriginal = true;
-			MixiBrowse.Settings.ProxyServer = "127.0.0.1:" + site.Port;
-			return site;
+			MixiBrowse.Settings.ProxyServer = "127.0.0.1:" + siteServer.Port;
 		}
 
 		protected static string SamplePage(string fileName)
@@ -64,12 +64,11 @@ namespace mixibrowse.Tests
 			return File.ReadAllText(SamplePage(fileName), System.Text.Encoding.GetEncoding("EUC-JP"));
 		}
 
-		protected site.SiteServer site;
 
 		public void Dispose()
 		{
-			if (site != null) {
-				site.Stop();
+			if (siteServer != null) {
+				siteServer.Stop();
 			}
 			try {
 				Directory.Delete(folder, true);
