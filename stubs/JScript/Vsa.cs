@@ -29,14 +29,9 @@ namespace Microsoft.Vsa
 
 	public class VsaException : Exception
 	{
-		readonly VsaError errorCode;
-
 		public VsaException(VsaError error) : base(error.ToString())
 		{
-			errorCode = error;
 		}
-
-		public VsaError ErrorCode { get { return errorCode; } }
 	}
 
 	public interface IVsaError
