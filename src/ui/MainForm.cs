@@ -1423,14 +1423,13 @@ namespace mixibrowse.ui {
 			}
 		}
 		/// <summary>
-		/// Background tour used at startup and by the timer. It never writes threadTourScript, so
-		/// it reruns whatever script the last Tour call stored; after a single-folder tour that is
-		/// still that folder's script.
+		/// Background tour used at startup and by the timer: a tour of every folder, as Tour() is.
 		/// </summary>
 		private void TourBackground() {
 			if (this.touring) return;
 
 			this.statusTour.Text = "定期巡回中です...";
+			this.threadTourScript = null;
 			this.threadTour = new Thread(new ThreadStart(TourBackgroundProc));
 			this.threadTour.Start();
 		}

@@ -34,11 +34,19 @@ namespace mixibrowse.Tests
 		/// </summary>
 		protected void UseShippedScripts()
 		{
+			CopyShippedScripts();
+			MixiBrowse.Scripts.Start();
+		}
+
+		/// <summary>
+		/// Without starting them, for MainForm, which starts them itself.
+		/// </summary>
+		protected static void CopyShippedScripts()
+		{
 			string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scripts");
 			foreach (string file in Directory.GetFiles(shipped, "*.js", SearchOption.AllDirectories)) {
 				File.Copy(file, Path.Combine(Settings.ScriptsPath, file.Substring(shipped.Length + 1)), true);
 			}
-			MixiBrowse.Scripts.Start();
 		}
 
 		/// <summary>

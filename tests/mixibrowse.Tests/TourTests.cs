@@ -65,6 +65,35 @@ class signedout {
 		}
 
 		[Fact]
+		public void PeriodicTourAfterAFolderTourToursEveryFolder()
+		{
+			CopyShippedScripts();
+			SignIn();
+			using (mixibrowse.ui.MainForm form = new mixibrowse.ui.MainForm(MixiBrowse.Settings)) {
+				form.Show();
+				MixiObjectComponentCollection folders = form.MixiObjectRoot.Children[0].Children;
+				System.Windows.Forms.StatusBarPanel status = form.StatusBar.Panels[1];
+				form.Tour(((MixiObjectFolder)folders[4]).TourScript);
+				PumpUntil(() => status.Text.EndsWith(" 巡回"));
+
+				MixiBrowse.Settings.PeriodicTour = true;
+				PumpUntil(() => folders[0].Children.Count > 0 && status.Text.EndsWith(" 巡回"));
+
+				Assert.Equal(2, folders[0].Children.Count);
+				Assert.StartsWith(System.DateTime.Today.ToShortDateString(), status.Text);
+			}
+		}
+
+		static void PumpUntil(System.Func<bool> done)
+		{
+			System.DateTime end = System.DateTime.Now.AddSeconds(20);
+			while (!done() && System.DateTime.Now < end) {
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		[Fact]
 		public void AshiatoLinksRoundTripThroughTheSavedTree()
 		{
 			UseShippedScripts();
