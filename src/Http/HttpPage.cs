@@ -74,8 +74,8 @@ namespace mixibrowse.Http
 				request = (HttpWebRequest)HttpWebRequest.Create( url );
 				// The value is in milliseconds: 30000 is 30 seconds.
 				request.Timeout = 30000;
-				// Redirects are not followed here, so a 302 or 300 is recorded as Redirect and
-				// Location is handed back to the browser.
+				// Redirects are not followed here, so a 300, 301, 302, 303 or 307 is recorded as
+				// Redirect and Location is handed back to the browser.
 				request.AllowAutoRedirect = false;
 				// Uses the shared cookie container, so the BF_SESSION cookie copied from the
 				// browser is sent.
@@ -91,6 +91,9 @@ namespace mixibrowse.Http
 				{
 					case HttpStatusCode.Redirect:
 					case HttpStatusCode.MultipleChoices:
+					case HttpStatusCode.MovedPermanently:
+					case HttpStatusCode.SeeOther:
+					case HttpStatusCode.TemporaryRedirect:
 						location = response.Headers["Location"];
 						state = HttpPageState.Redirect;
 						break;

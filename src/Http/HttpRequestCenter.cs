@@ -80,9 +80,10 @@ namespace mixibrowse.Http
 			string proxyString = settings.ProxyServer;
 			if ( proxyString == "" )
 			{
-				if ( proxyString.ToString() != "" )
+				// A proxy left over from an earlier setting gives way to a direct connection.
+				if ( webProxy.Address != null )
 				{
-					webProxy = (WebProxy)GlobalProxySelection.GetEmptyWebProxy();
+					webProxy = new WebProxy();
 				}
 				return;
 			}

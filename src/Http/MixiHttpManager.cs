@@ -172,6 +172,9 @@ namespace mixibrowse.Http
 		
 		void NavigateManuallyThread()
 		{
+			// The temp file is this thread's own, so an aborted thread's finally cannot delete the
+			// file of the thread that replaced it.
+			string tmpFilePath = "";
 			// Waits until the browser is idle, for example while about:blank is still loading.
 			while( browser.Busy )
 			{
@@ -223,6 +226,13 @@ namespace mixibrowse.Http
 				{
 					MixiBrowse.Log.AppendError( "ダウンロードを中断できませんでした。", "ダウンロード処理" );					
 				}
+				return;
+			}
+			catch( Exception e )
+			{
+				// Any other failure, a parser script's for example, is logged instead of ending
+				// the process from this thread.
+				MixiBrowse.Log.AppendError( e.ToString(), "ダウンロード処理" );
 				return;
 			}
 
@@ -279,7 +289,10 @@ namespace mixibrowse.Http
 					File.Delete( tmpFilePath );
 					tmpFilePath = "";
 				}
-				navigateThread = null;
+				if ( navigateThread == Thread.CurrentThread )
+				{
+					navigateThread = null;
+				}
 			}
 		}
 	

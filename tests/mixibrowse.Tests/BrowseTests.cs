@@ -47,6 +47,24 @@ namespace mixibrowse.Tests
 		}
 
 		[Fact]
+		public void ParserFailureWhileBrowsingIsLogged()
+		{
+			WriteScript("parser", "noparse.js", "class noparse { }");
+			MixiBrowse.Scripts.Start();
+			StartSite();
+
+			using (System.Windows.Forms.Form form = new System.Windows.Forms.Form()) {
+				mixibrowse.ui.MxWebBrowser browser = new mixibrowse.ui.MxWebBrowser(new mixibrowse.ui.Tab());
+				form.Controls.Add(browser);
+				form.Show();
+				browser.Navigate(Settings.UrlPrefix + "home.pl");
+				PumpUntil(() => errors.Count > 0);
+			}
+
+			Assert.Contains("Parseメソッドは存在しません", errors[0]);
+		}
+
+		[Fact]
 		public void PersonParserReadsEveryProfileField()
 		{
 			UseShippedScripts();

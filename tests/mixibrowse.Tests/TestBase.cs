@@ -72,6 +72,17 @@ namespace mixibrowse.Tests
 			return File.ReadAllText(SamplePage(fileName), System.Text.Encoding.GetEncoding("EUC-JP"));
 		}
 
+		/// <summary>
+		/// Runs the form's messages, so that work handed to its thread is done, until done is true.
+		/// </summary>
+		protected static void PumpUntil(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			while (!done() && DateTime.Now < end) {
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+		}
 
 		public void Dispose()
 		{

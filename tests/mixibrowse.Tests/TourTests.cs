@@ -84,15 +84,6 @@ class signedout {
 			}
 		}
 
-		static void PumpUntil(System.Func<bool> done)
-		{
-			System.DateTime end = System.DateTime.Now.AddSeconds(20);
-			while (!done() && System.DateTime.Now < end) {
-				System.Windows.Forms.Application.DoEvents();
-				System.Threading.Thread.Sleep(20);
-			}
-		}
-
 		[Fact]
 		public void AshiatoLinksRoundTripThroughTheSavedTree()
 		{
