@@ -109,11 +109,13 @@ namespace mixibrowse.Object
                 }
 
                 // The script is bound first and the name stored only if binding returned a script,
-                // so a failed name leaves tourScript null while the old name stays in the values.
-                tourScript = tourScriptCollection.SetScript(this, str);
+                // so a failed name leaves the folder's script and its name as they were.
+                TourScript script = tourScriptCollection.SetScript(this, str);
 
-                if (tourScript!=null)
+                if (script!=null) {
+                    tourScript = script;
                     base.SetValue(key, val);
+                }
                 
             } else {
                 base.SetValue (key, val);
@@ -375,12 +377,11 @@ namespace mixibrowse.Object
             MixiObjectTab tab1 = (MixiObjectTab) MixiObjectTab.Create(
                 MixiObjectType.Tab, "最新"
             );
-            // This tab is built but never added to the root, so a new tree shows only the first
-            // tab.
             MixiObjectTab tab2 = (MixiObjectTab) MixiObjectTab.Create(
                 MixiObjectType.Tab, "お気に入り"
             );
             Children.Add(tab1);
+            Children.Add(tab2);
 
             // Each folder sets ScriptFileName first, which throws if the script collection rejects
             // nothing but an empty name; an unknown script leaves the folder without a tour.

@@ -112,8 +112,8 @@ namespace mixibrowse.script
 
         private bool PrepareInsert(MixiObject obj, int index) {
             bool insert = true;
-            // Removing at i shifts later children left without decrementing i, so the child after
-            // a removed match is not compared.
+            // Removing at i shifts later children left, so i steps back to compare the child that
+            // moved into its place.
             for (int i = 0; i < folder.Children.Count; i++) {
                 MixiObject child;
                 if (folder.Children[i].Type == MixiObjectType.Link) {
@@ -141,6 +141,7 @@ namespace mixibrowse.script
                         // そうでないなら今ある項目を削除
                         insert = true;
                         folder.Children.RemoveAt(i);
+                        i--;
                     }
                 }
             }

@@ -38,22 +38,23 @@ namespace mixibrowse.script
         /// <param name="folder">スクリプトをセットするフォルダ</param>
         /// <param name="scriptName">スクリプトファイルの名前</param>
         public TourScript SetScript(MixiObjectFolder folder, string scriptName) {
-            // The folder's previous script is reset and dropped from the map before a new one is
-            // built; it remains in this collection, so TourAll still runs it.
-            if (folderToScript.Contains(folder)) {
-                try {
-                    ((Script)folderToScript[folder]).Reset();
-                    folderToScript.Remove(folder);
-                }
-                catch {
-                }
-            }
             TourScript script = new TourScript(folder, this.cache);
             try {
                 script.Init(Path.Combine(folderPath, scriptName));
                 script.Enabled = true;
                 script.Compile();
                 script.Run();
+                // The folder's previous script is reset and dropped from the map and from this
+                // collection once the new one has run, so a rejected name leaves it touring.
+                if (folderToScript.Contains(folder)) {
+                    try {
+                        ((Script)folderToScript[folder]).Reset();
+                        this.Remove((Script)folderToScript[folder]);
+                        folderToScript.Remove(folder);
+                    }
+                    catch {
+                    }
+                }
                 // Added only after a Run() without exceptions; a failed compile still reaches here
                 // and adds a script that is not running.
                 this.Add(script);

@@ -46,6 +46,17 @@ namespace mixibrowse.Tests
 		}
 	
 		[Fact]
+		public void FolderGivenAnotherScriptKeepsOnlyThatScriptInTheCollection()
+		{
+			UseShippedScripts();
+			MixiObjectFolder folder = TourFolder("diary.js");
+
+			folder.ScriptFileName = "ashiato.js";
+
+			Assert.Same(folder.TourScript, Assert.Single(MixiBrowse.Scripts.TourScriptCollection.ToArray()));
+		}
+
+		[Fact]
 		public void SignedOutPageRaisesTheErrorAndLeavesTheFolderAsItWas()
 		{
 			UseShippedScripts();
