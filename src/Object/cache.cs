@@ -41,8 +41,8 @@ namespace mixibrowse.Object
 
         internal void Load(MixiPage page) {
 
-            // An empty key is skipped mid-file, but when the file ends the pending pair is always
-            // written, so an empty file sets an empty key.
+            // An empty key is skipped, mid-file and when the file ends, so an empty file sets
+            // nothing.
             string key = string.Empty;
             string val = string.Empty;
             string line;
@@ -53,7 +53,9 @@ namespace mixibrowse.Object
                     if (line==null) {
                         // Load runs SetValue on a page that RegisterPage has not yet subscribed
                         // to, so loading does not rewrite the file.
-                        page.SetValue(key, val);
+                        if (key!=string.Empty) {
+                            page.SetValue(key, val);
+                        }
                         break;
                     }
                     if (!line.StartsWith(" ")) {
@@ -85,9 +87,9 @@ namespace mixibrowse.Object
             using( StreamWriter w = new StreamWriter(GetPageCachePath(page)) ) {
                 foreach (string key in page.GetValueKeys()) {
                     string val = page.GetValue(key);
-                    // Each newline in a value is followed by a space, which Load reads as a
-                    // continuation line; the "\r" before it stays at the end of the previous line.
-                    w.WriteLine(key + ":" + val.Replace("\n", "\n "));
+                    // Each line break in a value, "\r\n", "\n" or a lone "\r", is followed by a space,
+                    // which Load reads as a continuation line.
+                    w.WriteLine(key + ":" + System.Text.RegularExpressions.Regex.Replace(val, "\r(?!\n)|\n", "$0 "));
                 }
             }
         }

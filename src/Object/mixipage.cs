@@ -102,20 +102,20 @@ namespace mixibrowse.Object
             return Create(type, id, string.Empty);
         }
         /// <summary>
-        /// The url argument is accepted but not passed to any page.
+        /// The page is made with url as its Url.
         /// </summary>
         public static MixiPage Create(MixiObjectType type, string id, string url)
         {
             switch (type)
             {
                 case MixiObjectType.Community:
-                    return new Community(id);
+                    return new Community(id) { Url = url };
                 case MixiObjectType.Diary:
-                    return new Diary(id);
+                    return new Diary(id) { Url = url };
                 case MixiObjectType.Person:
-                    return new Person(id);
+                    return new Person(id) { Url = url };
                 case MixiObjectType.CommunityBBS:
-                    return new CommunityBBS(id);
+                    return new CommunityBBS(id) { Url = url };
                 default :
                     // Only the four cached page types can be built; asking for any other type
                     // throws.
