@@ -29,9 +29,15 @@ namespace mixibrowse.Log
 			log.ErrorAppended += handler;
 		}
 
+		/// <summary>
+		/// Made with the form alone, it holds no log: the caller detaches Handler itself.
+		/// </summary>
 		public void Detach()
 		{
-			log.ErrorAppended -= handler;
+			if ( log != null )
+			{
+				log.ErrorAppended -= handler;
+			}
 		}
 
 		void ErrorAppended( string val, string title )
@@ -49,7 +55,7 @@ namespace mixibrowse.Log
 
 		public void Dispose()
 		{
-			log.ErrorAppended -= handler;
+			Detach();
 		}
 	}
 }

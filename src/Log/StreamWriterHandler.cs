@@ -34,7 +34,13 @@ namespace mixibrowse.Log
 
 		void IDisposable.Dispose()
 		{
-			writer.Close();
+			// Unsubscribes, so later entries are not written to the closed file. A file that never
+			// opened has no writer to close.
+			log.LogAppended -= new LogAppendedHandler( LogAppended );
+			if ( writer != null )
+			{
+				writer.Close();
+			}
 		}
 	}
 }

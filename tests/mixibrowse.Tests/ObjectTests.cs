@@ -74,5 +74,22 @@ namespace mixibrowse.Tests
 				Assert.Contains("Error : テスト : 失敗しました", reader.ReadToEnd());
 			}
 		}
+
+		[Fact]
+		public void DisposedLogHandlersLeaveTheLogWorking()
+		{
+			string path = Path.Combine(folder, "other.log");
+			System.IDisposable file = new mixibrowse.Log.StreamWriterHandler(path, MixiBrowse.Log);
+			System.IDisposable unopened = new mixibrowse.Log.StreamWriterHandler(folder, MixiBrowse.Log);
+			using (System.Windows.Forms.Form form = new System.Windows.Forms.Form()) {
+				new mixibrowse.Log.MessageBoxErrorHandler(form).Dispose();
+			}
+
+			file.Dispose();
+			unopened.Dispose();
+			MixiBrowse.Log.AppendTrace("続きます", "テスト");
+
+			Assert.DoesNotContain("続きます", File.ReadAllText(path));
+		}
 	}
 }
