@@ -79,7 +79,8 @@ namespace mixibrowse.ui {
 			return IsSelected();
 		}
 		public override bool CanPaste() {
-			return Clipboard.GetDataObject().ToString() != "";
+			IDataObject data = Clipboard.GetDataObject();
+			return data != null && data.GetDataPresent(DataFormats.Text);
 		}
 		/// <summary>
 		/// DoFind throws, so this must stay false while it does.

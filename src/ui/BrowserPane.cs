@@ -260,7 +260,7 @@ namespace mixibrowse.ui {
             if (this.currentIndex >= this.collection.Count) {
                 this.UpdateCurrentTab(); // 一応更新
                 
-                if (this.currentIndex >= this.collection.Count) {
+                if (this.currentIndex < 0 || this.currentIndex >= this.collection.Count) {
                     MixiBrowse.Log.AppendError(string.Format("タブの状態が変っぽい : {0},{1}", this.currentIndex, this.collection.Count), "タブ");
                     return;
                 }

@@ -9,8 +9,7 @@ namespace mixibrowse.ui
     public abstract class EditableUserControl : UserControl
     {
         /// <summary>
-        /// Static and append-only: every instance ever created stays listed, including disposed
-        /// ones.
+        /// Every instance, in creation order, until it is disposed.
         /// </summary>
         protected static ArrayList controls;
 
@@ -56,6 +55,11 @@ namespace mixibrowse.ui
                 controls = new ArrayList();
             }
             controls.Add(this);
+        }
+
+        protected override void Dispose(bool disposing) {
+            controls.Remove(this);
+            base.Dispose(disposing);
         }
     }
 }

@@ -1436,12 +1436,14 @@ namespace mixibrowse.ui {
 		/// <summary>
 		/// Runs on a worker thread started by Tour or TourBackground. The touring flag is set here
 		/// rather than by the caller, so two threads started close together can both pass the
-		/// caller's check before either sets it; this early return is a second check, not a lock.
+		/// caller's check; the lock lets only one of them set it and tour.
 		/// </summary>
 		private void TourBackgroundProc() {
-			if (this.touring) return;
+			lock (this) {
+				if (this.touring) return;
 
-			touring = true;
+				touring = true;
+			}
 			try {
 				try {
 					// 特定のスクリプトを実行
@@ -1456,19 +1458,22 @@ namespace mixibrowse.ui {
 					MixiBrowse.Log.AppendError(e.ToString(), "巡回に失敗しました");
 				}
 			} finally {
-				// 描画はメインスレッドにやらせる
-				this.Invoke(new MethodInvoker(sideBar.UpdateAll));
+				try {
+					// 描画はメインスレッドにやらせる
+					this.BeginInvoke(new MethodInvoker(sideBar.UpdateAll));
 
-				// Only a full tour (no single-folder script) advances lastTour, so touring one
-				// folder does not push back the next periodic tour.
-				if (this.threadTourScript == null) {
-					lastTour = DateTime.Now;
+					// Only a full tour (no single-folder script) advances lastTour, so touring one
+					// folder does not push back the next periodic tour.
+					if (this.threadTourScript == null) {
+						lastTour = DateTime.Now;
+					}
+					// The status text is set on the form's thread as well, after the side bar update.
+					this.BeginInvoke((MethodInvoker)delegate { this.statusTour.Text = lastTour.ToString() + " 巡回"; });
+				} catch (InvalidOperationException) {
+					// The window was closed during the tour, so there is nothing left to update.
 				}
-				// This status text is set from the worker thread after Invoke has returned, unlike
-				// the side bar update.
-				this.statusTour.Text = lastTour.ToString() + " 巡回";
-				// Cleared last, after the redraw and the timestamp, so a new tour cannot start
-				// while this one is still finishing.
+				// Cleared last, after the redraw and the timestamp are queued ahead of any later
+				// tour, so a new tour cannot start while this one is still finishing.
 				touring = false;
 			}
 		}
@@ -1597,19 +1602,20 @@ namespace mixibrowse.ui {
 			control.DoFind();
 		}
 		/// <summary>
-		/// If no browser is open, this returns before any check state is refreshed, so the View
-		/// checkmarks keep their previous values.
+		/// The check marks follow the settings; Back and Forward are refreshed only while a browser
+		/// is open.
 		/// </summary>
 		private void menuView_Popup(object sender, System.EventArgs e) {
 			MxWebBrowser item = this.browserPane.GetCurBrowser();
-			if (item == null) return;
 
 			this.menuViewStatusBar.Checked = settings.showStatusBar;
 			this.menuViewLogDisplay.Checked = settings.showLog;
 			this.menuViewExplorerBarDisplay.Checked = settings.showSideBar;
+			this.menuPeriodicTour.Checked = settings.PeriodicTour;
+			if (item == null) return;
+
 			this.menuGoBack.Enabled = item.Backable;
 			this.menuGoForward.Enabled = item.Forwardable;
-			this.menuPeriodicTour.Checked = settings.PeriodicTour;
 		}
 		private void menuFocusSidebar_Click(object sender, System.EventArgs e) {
 			TreeView tree = sideBar.ActiveTree;
@@ -1718,6 +1724,7 @@ namespace mixibrowse.ui {
 		private void menuToolSideBarSetting_Click(object sender, System.EventArgs e) {
 			SideBarSettingForm form = new SideBarSettingForm(root);
 			form.ShowDialog(this);
+			form.Dispose();
 		}
 		// ウインドウ→右のタブ 左のタブ
 		private void menuWindowMoveTab_Click(object sender, System.EventArgs e) {

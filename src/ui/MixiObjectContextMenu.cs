@@ -260,7 +260,7 @@ namespace mixibrowse.ui {
 					//
 					string path = this.actions[sender] + ((MixiPage)this.currentObject).ID;
                     // Any failure here, including a currentObject that is not a MixiPage, is
-                    // swallowed by the catch below.
+                    // logged by the catch below.
                     MixiBrowse.MainForm.BrowserPane.OpenPage(Settings.UrlPrefix + path, false);
 				}
 				//
@@ -280,7 +280,9 @@ namespace mixibrowse.ui {
 								MixiBrowse.MainForm.Fire(MainForm.Action.TourSelected);
 								break;
 							case Action.Property:
-								new SideBarSettingForm(folder).ShowDialog(MixiBrowse.MainForm);
+								using (SideBarSettingForm form = new SideBarSettingForm(folder)) {
+									form.ShowDialog(MixiBrowse.MainForm);
+								}
 								break;
 							default:
 								break;
@@ -288,7 +290,8 @@ namespace mixibrowse.ui {
 					}
 				}
 			}
-			catch(Exception) {
+			catch(Exception ex) {
+				MixiBrowse.Log.AppendError(ex.ToString(), "サイドバー");
 			}
 		}
 	}

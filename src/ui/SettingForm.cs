@@ -198,6 +198,8 @@ namespace mixibrowse.ui
 			numericPeriodicTourSpan.Minimum		= 5;
 			checkTourOnStartUp.Checked		= settings.TourOnStartUp;
 			checkPeriodicTour.Checked		= settings.PeriodicTour;
+			// As for the tab width, the enabled states are set even when Checked is unchanged.
+			checkPeriodicTour_CheckedChanged(this, null);
 			// The stored span is in seconds and the control shows minutes. For example, 600 shows
 			// as 10, and 630 also shows as 10 because integer division drops the remainder.
 			numericPeriodicTourSpan.Value		= settings.PeriodicTourSpan / 60;

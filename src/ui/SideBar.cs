@@ -292,6 +292,7 @@ namespace mixibrowse.ui
 			TreeNodeCollection col = null;
 			if(parentNode is TreeNode)	col = ((TreeNode)parentNode).Nodes;
 			else if(parentNode is TreeView)	col = ((TreeView)parentNode).Nodes;
+			else if(parentNode is TabPage)	col = ((TreeView)((TabPage)parentNode).Controls[0]).Nodes;
 			else return;
 
 			UpdateNode(component, parent, col, parent.Children.IndexOf(component), recursive);
@@ -309,6 +310,8 @@ namespace mixibrowse.ui
 
 		private void AttachNodeLink(TreeNode node, MixiObject obj) {
 			node.Tag = obj;
+			// A node updated again is subscribed once, not once per update.
+			DetachNodeLink(node, obj);
 			if(obj is MixiObjectLink) {
 				((MixiObjectLink)obj).TargetValueChanged += objectUpdateHandler;
 			}
@@ -415,9 +418,12 @@ namespace mixibrowse.ui
 			}	
 			
 			if (collection!=null) {
-				// Links are always inserted here, unlike folders, which avoids a duplicate only
-				// because the parent's Nodes were cleared just before.
-				collection.Insert(index, node);
+				// As for folders, a node already in place is left there and one elsewhere is moved.
+				int j = collection.IndexOf(node);
+				if(index != j){
+					if(j != -1) collection.RemoveAt(j);
+					collection.Insert(index, node);
+				}
 
 				// ノードが選択状態だったらちゃんと選択してあげる
 				if(node == selectedNode) {
@@ -568,7 +574,7 @@ namespace mixibrowse.ui
 				if(text != node.Text){
 					node.Text = text;
 				}
-				Color c = (link.TargetObject.Visited && !link.TargetObject.Updated) ? SystemColors.GrayText : SystemColors.WindowText;
+				Color c = (link.TargetObject != null && link.TargetObject.Visited && !link.TargetObject.Updated) ? SystemColors.GrayText : SystemColors.WindowText;
 				if(c != node.ForeColor){
 					node.ForeColor = c;
 				}

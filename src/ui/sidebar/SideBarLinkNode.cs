@@ -24,10 +24,8 @@ namespace mixibrowse.ui.sidebar
 			this.ImageIndex = 
 				this.SelectedImageIndex = this.IsExpanded ? SideBar.FOLDER_OPENED : SideBar.FOLDER_CLOSED;
 
-			// Reads TargetObject before the null check below, so a link without a target throws
-			// here.
 			this.ForeColor = 
-				link.TargetObject.Visited && !link.TargetObject.Updated ? SystemColors.GrayText : SystemColors.WindowText;
+				link.TargetObject != null && link.TargetObject.Visited && !link.TargetObject.Updated ? SystemColors.GrayText : SystemColors.WindowText;
 
 			MixiPage target = link.TargetObject;
 			if(target != null) {
