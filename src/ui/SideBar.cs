@@ -418,7 +418,7 @@ namespace mixibrowse.ui
 			}	
 			
 			if (collection!=null) {
-				// As for folders, a node already in place is left there and one elsewhere is moved.
+				// As for folders, a node already at its index stays, and one at another index is moved.
 				int j = collection.IndexOf(node);
 				if(index != j){
 					if(j != -1) collection.RemoveAt(j);
