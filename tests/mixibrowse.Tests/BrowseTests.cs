@@ -58,10 +58,10 @@ namespace mixibrowse.Tests
 				form.Controls.Add(browser);
 				form.Show();
 				browser.Navigate(Settings.UrlPrefix + "home.pl");
-				PumpUntil(() => errors.Count > 0);
+				PumpUntil(() => errors.Exists(error => error.Contains("Parseメソッドは存在しません")));
 			}
 
-			Assert.Contains("Parseメソッドは存在しません", errors[0]);
+			Assert.Contains(errors, error => error.Contains("Parseメソッドは存在しません"));
 		}
 
 		[Fact]

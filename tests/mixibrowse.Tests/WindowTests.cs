@@ -12,6 +12,7 @@ namespace mixibrowse.Tests
 		public void LinkUnderATabIsShownOnceAndFollowsItsTarget()
 		{
 			CopyShippedScripts();
+			MixiBrowse.Settings.StartUpUrl = "about:blank";
 			using (MainForm form = new MainForm(MixiBrowse.Settings)) {
 				form.Show();
 				MixiObjectComponent tab = form.MixiObjectRoot.Children[0];
