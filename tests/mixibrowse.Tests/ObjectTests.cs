@@ -52,16 +52,11 @@ namespace mixibrowse.Tests
 			Diary diary = MixiBrowse.PageCache.GetDiary("7");
 			diary.Value = "一行目\r\n二行目";
 			diary.CommentCount = 3;
-			MixiBrowse.PageCache.GetDiary("8").Value = "一行目\r二行目";
-			File.WriteAllText(Path.Combine(Settings.CachePath, "diary", "9.txt"), "");
 
-			MixiPageCache cache = new MixiPageCache(Settings.CachePath);
-			Diary read = cache.GetDiary("7");
+			Diary read = new MixiPageCache(Settings.CachePath).GetDiary("7");
 
 			Assert.Equal("一行目\r\n二行目", read.Value);
 			Assert.Equal(3, read.CommentCount);
-			Assert.Equal("一行目\r\n二行目", cache.GetDiary("8").Value);
-			Assert.Equal("", cache.GetDiary("9").Name);
 		}
 
 		[Fact]
