@@ -1,5 +1,5 @@
 using System;
-using System.Net; // CookieContainer, CookieContainer, WebProxy
+using System.Net; // CookieContainer, Cookie, WebProxy
 using System.Collections; // Hashtable
 using System.Text;
 
@@ -44,12 +44,12 @@ namespace mixibrowse.Http
 
 			if ( pageTable.Contains( url ) )
 			{
-				HttpPage tmp = (HttpPage)pageTable[url];
-				if ( tmp.State == HttpPageState.Complete ) return (HttpPage)pageTable[url];
+				HttpPage cached = (HttpPage)pageTable[url];
+				if ( cached.State == HttpPageState.Complete ) return cached;
 			}
-			HttpPage hue = new HttpPage( url );
-			pageTable[url] = hue;
-			return hue;
+			HttpPage page = new HttpPage( url );
+			pageTable[url] = page;
+			return page;
 		}
 		
 		void UpdateCookie()
@@ -58,12 +58,12 @@ namespace mixibrowse.Http
 			uint size = 256;
 			StringBuilder cookieString = new StringBuilder( (int)size );
 			Win32.API.InternetGetCookie( "http://mixi.jp/", "BF_SESSION", cookieString, ref size );
-			string hoge = cookieString.ToString();
+			string cookieText = cookieString.ToString();
 			// Only a value starting with "BF_SESSION=" is copied, as a cookie for mixi.jp with
 			// path "/".
-			if ( hoge.StartsWith("BF_SESSION=") ) 
+			if ( cookieText.StartsWith("BF_SESSION=") ) 
 			{
-				Cookie cookie = new Cookie( "BF_SESSION", hoge.Substring( "BF_SESSION=".Length ), "/", "mixi.jp" );
+				Cookie cookie = new Cookie( "BF_SESSION", cookieText.Substring( "BF_SESSION=".Length ), "/", "mixi.jp" );
 				cookieContainer.Add( cookie );
 			}
 		}
