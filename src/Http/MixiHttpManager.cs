@@ -83,9 +83,6 @@ namespace mixibrowse.Http
 				// and proxy.
 				e.cancel = true;
 
-				// 現在ダウンロード中の URL を記録しておく
-				this.downloadingUrl = navigateUrl;
-				
 				NavigateManually( e.uRL.ToString() );
 			}
 			else if ( !navigateUrl.StartsWith( "javascript:" ) )
@@ -166,7 +163,6 @@ namespace mixibrowse.Http
 			navigateThread = new Thread( new ThreadStart( NavigateManuallyThread ) );
 			// Set before Start because the thread reads downloadingUrl.
 			this.downloadingUrl = downloadUrl;
-			this.tmpFilePath = "";
 			navigateThread.Start();
 		}
 		
@@ -366,7 +362,6 @@ namespace mixibrowse.Http
 		Thread navigateThread;
 		string url;
 		string downloadingUrl;
-		string tmpFilePath;
 		Hashtable tmpFilePathCache;
 
 		//==========================
