@@ -145,12 +145,12 @@ namespace mixibrowse.Object
 		/// <summary>
 		/// ハッシュテーブルをコピーする。
 		/// </summary>
-		internal void CopyValuesTo( MixiObject o1 )
+		internal void CopyValuesTo( MixiObject target )
 		{
 			// Goes through SetValue, so the target's key checks and ValueChanged events apply.
 			foreach ( string key in values.Keys )
 			{
-				o1.SetValue( key, values[key] );
+				target.SetValue( key, values[key] );
 			}
 		}
 

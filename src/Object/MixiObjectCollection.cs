@@ -33,7 +33,6 @@ namespace mixibrowse.Object
 		}
 		public void RemoveAt(int index)
 		{
-			MixiObject mixiObject = (MixiObject)InnerList[index];
 			InnerList.RemoveAt(index);
 		}
 		public bool Contains(MixiObject item)
