@@ -9,9 +9,9 @@ namespace mixibrowse.script
             this.cache = cache;
             typeNamespace = "parser";
             referUtilScript = true;
-            // JScript sees the object as "cache", typed as MixiPageCacheCollection;
+            // JScript sees the object as "cache", typed as mixibrowse.Object.MixiPageCache;
             // GlobalInstanceHandler must return it under the same key.
-            globalItems["cache"] = "MixiPageCacheCollection";
+            globalItems["cache"] = "mixibrowse.Object.MixiPageCache";
         }
 
         protected override object GlobalInstanceHandler(string name) {

@@ -83,11 +83,11 @@ namespace mixibrowse.script
         /*  ParserScript() {
         /*      typeNamespace = "parser";
         /*      referUtilScript = true;
-        /*      globalItems["cache"] = "MixiPageCacheCollection";
+        /*      globalItems["cache"] = "mixibrowse.Object.MixiPageCache";
         /*  }
         /*
         /* サンプルでは JScript 中で使われるオブジェクト名は cache となり
-        /* そのオブジェクトは MixiPageCacheCollection クラスに属する
+        /* そのオブジェクトは MixiPageCache クラスに属する
         */
         protected string typeNamespace;
         /// <summary>

@@ -15,7 +15,7 @@ namespace mixibrowse.script
             this.folder = folder;
             typeNamespace = "tour";
             referUtilScript = true;
-            globalItems["cache"] = "MixiPageCacheCollection";
+            globalItems["cache"] = "mixibrowse.Object.MixiPageCache";
         }
 
         public override void Run() {
