@@ -55,26 +55,18 @@ namespace mixibrowse.ui {
 		private void OnCommandStatusChange(object sender, AxSHDocVw.DWebBrowserEvents2_CommandStateChangeEvent e) {
 			switch (e.command) {
 				case 1 :
-					//
 					bool fowardChanged = this.forwardable != e.enable;
-					//
 					this.forwardable = e.enable;
-					//
 					if(fowardChanged && this.fowardableChangedHandler != null) {
 						this.fowardableChangedHandler(this, this.forwardable);
 					}
-					//
 					break ;
 				case 2 :
-					//
 					bool backableChanged = this.backable != e.enable;
-					//
 					this.backable = e.enable;
-					//
 					if (backableChanged && this.backableChangedHandler != null) {
 						this.backableChangedHandler(this, this.backable);
 					}
-					//
 					break ;
 			}
 		}
@@ -92,17 +84,14 @@ namespace mixibrowse.ui {
 		/// Shows the manager's downloading URL on the tab as soon as a download starts.
 		/// </summary>
 		private void MxWebBrowser_DownloadBegin(object sender, EventArgs e) {
-			//
 			this.tab.Url = this.httpManager.DownloadingUrl;
 		}
 
 		private void MxWebBrowser_TitleChange(object sender, AxSHDocVw.DWebBrowserEvents2_TitleChangeEvent e) {
-			//
 			this.tab.Title = e.text;
 		}
 
 		private void MxWebBrowser_NavigateComplete2(object sender, AxSHDocVw.DWebBrowserEvents2_NavigateComplete2Event e) {
-			//
 			this.FocusToHtml();
 		}
 
@@ -114,31 +103,26 @@ namespace mixibrowse.ui {
 		public void Navigate(string url) {
 			// Navigate2 takes every argument by ref as object, so each one needs its own local.
 			// Null leaves flags, frame, post data and headers unset.
-			object url2 = url;
-			object obj2 = null;
-			object obj3 = null;
-			object obj4 = null;
-			object obj5 = null;
-			//
-			this.Navigate2(ref url2, ref obj2, ref obj3, ref obj4, ref obj5);
+			object urlObject = url;
+			object flags = null;
+			object targetFrameName = null;
+			object postData = null;
+			object headers = null;
+			this.Navigate2(ref urlObject, ref flags, ref targetFrameName, ref postData, ref headers);
 		}
 
 		/// <summary>
 		/// ナビゲートを中止します。
 		/// </summary>
 		public override void Stop() {
-			//
 			if (!this.httpManager.Stop()) {
-				//
 				base.Stop();
 			}
-			//
 		}
 		/// <summary>
 		/// ナビゲートを中止します。
 		/// </summary>
 		public void StopNavigate() {
-			//
 			base.Stop();
 		}
 
@@ -158,19 +142,13 @@ namespace mixibrowse.ui {
 		/// Returns false when there is no HTML document yet or focusing fails, instead of throwing.
 		/// </summary>
 		public bool FocusToHtml() {
-			//
 			try {
-				//
 				IHTMLDocument2 document = (IHTMLDocument2)this.Document;
-				//
 				IHTMLWindow2 window = (IHTMLWindow2)document.parentWindow;
-				//
 				window.focus();
-				//
 				return true;
 			}
 			catch(Exception) {
-				//
 				return false;
 			}
 		}
@@ -181,8 +159,6 @@ namespace mixibrowse.ui {
 		/// catch here.
 		/// </summary>
 		public void Exec(uint nCmdId, uint nCmdExecOpt, ref object pvaIn, ref object pvaOut) {
-			object objec = new object();
-			//
 			IOleCommandTarget target = (IOleCommandTarget)this.Document;
 
 			target.Exec(ref this.IOleCommandTargetGuid, nCmdId, nCmdExecOpt, ref pvaIn, ref pvaOut);

@@ -31,11 +31,11 @@ namespace mixibrowse.ui
 		/// Backing delegate for TreeClick; the event accessors combine into and remove from this
 		/// field directly.
 		/// </summary>
-		private TreeClickEventHandler i;
+		private TreeClickEventHandler treeClick;
 
 		public event TreeClickEventHandler TreeClick{
-			add{ i=(TreeClickEventHandler)Delegate.Combine(i, value); }
-			remove{ i=(TreeClickEventHandler)Delegate.Remove(i, value); }
+			add{ treeClick=(TreeClickEventHandler)Delegate.Combine(treeClick, value); }
+			remove{ treeClick=(TreeClickEventHandler)Delegate.Remove(treeClick, value); }
 		}
 
 		public TreeViewEx()
@@ -88,9 +88,9 @@ namespace mixibrowse.ui
 
 		private void TreeViewEx_Click(object sender, EventArgs e){
 			if(clickItem){
-				if(i != null && mouseDownNode != null){
+				if(treeClick != null && mouseDownNode != null){
 					TreeClickEventArgs args = new TreeClickEventArgs(this.mouseDownNode, this.mouseDownButton);
-					i(this, args);
+					treeClick(this, args);
 				}	
 
 				clickItem = false;
@@ -110,10 +110,8 @@ namespace mixibrowse.ui
 			Win32.NMTVCUSTOMDRAW nmcustomdraw = (Win32.NMTVCUSTOMDRAW)
 				m.GetLParam(typeof(Win32.NMTVCUSTOMDRAW));
 
-			IntPtr this_handle = this.Handle;
-
 			// 対応するハンドルでない場合は処理終了
-			if((IntPtr)nmcustomdraw.nmcd.hdr.hwndFrom != this.Handle){
+			if(nmcustomdraw.nmcd.hdr.hwndFrom != this.Handle){
 				return false;
 			}
 
