@@ -53,9 +53,7 @@ namespace mixibrowse.ui {
 
 			InitializeComponent();
 
-			//
 			actions = new Hashtable();
-			//
 			actions[this.menuOpenUrl] = "show_friend.pl?id=";
 			// Every path ends in "id=" so the target's ID can be appended directly. Example:
 			// "show_photo.pl?id=" plus ID 123 gives "show_photo.pl?id=123".
@@ -65,7 +63,6 @@ namespace mixibrowse.ui {
 			actions[this.menuSendMessage] = "send_message.pl?id=";
 			actions[this.menuViewMyMixi] = "list_friend.pl?id=";
 			actions[this.menuViewCommunity] = "list_community.pl?id=";
-			//
 			actions[this.menuExpand] = Action.Expand;
 			actions[this.menuProperty] = Action.Property;
 			actions[this.menuTour] = Action.Tour;
@@ -209,38 +206,26 @@ namespace mixibrowse.ui {
 		/// Returns false, showing nothing, for any other type.
 		/// </summary>
 		public bool ShowPopup(MixiObject obj, Control control, Point point) {
-			//
 			if(obj.Type == MixiObjectType.Person) {
-				//
 				this.currentObject = obj;
-				//
 				this.contextPerson.Show(control, point);
-				//
 				return true;
 			}
 			// A footprint entry opens the person menu for its TargetObject, not for the entry
 			// itself.
 			if(obj.Type == MixiObjectType.Ashiato) {
-				//
 				this.currentObject = ((Ashiato)obj).TargetObject;
-				//
 				this.contextPerson.Show(control, point);
-				//
 				return true;
 			}
 			// The expand item's label is set on every popup, so it always matches the folder's
 			// current Expanded state.
 			if(obj.Type == MixiObjectType.Folder) {
-				//
 				this.currentObject = obj;
-				//
 				this.menuExpand.Text = ((MixiObjectFolder)obj).Expanded ? "折りたたみ(&A)" : "展開(&A)";
-				//
 				this.contextFolder.Show(control, point);
-				//
 				return true;
 			}
-			//
 			return false;
 		}
 
@@ -249,29 +234,20 @@ namespace mixibrowse.ui {
 		/// happens.
 		/// </summary>
 		private void menu_ClickHandler(object sender, EventArgs e) {
-			//
 			if(!this.actions.Contains(sender)) {
 				return;
 			}
-			//
 			try {
-				//
 				if(this.actions[sender] is string) {
-					//
 					string path = this.actions[sender] + ((MixiPage)this.currentObject).ID;
                     // Any failure here, including a currentObject that is not a MixiPage, is
                     // logged by the catch below.
                     MixiBrowse.MainForm.BrowserPane.OpenPage(Settings.UrlPrefix + path, false);
 				}
-				//
 				else if(this.actions[sender] is Action) {
-					//
 					Action action = (Action)this.actions[sender];
-					//
 					if(this.currentObject is MixiObjectFolder) {
-						//
 						MixiObjectFolder folder = (MixiObjectFolder)this.currentObject;
-						//
 						switch(action) {
 							case Action.Expand:
 								folder.Expanded = !folder.Expanded;

@@ -35,13 +35,10 @@ namespace mixibrowse.ui {
 		private System.ComponentModel.IContainer components;
 
 		public ScriptSettingForm(MixiBrowseScripts scripts) {
-			//
 			this.mixiBrowseScripts = scripts;
-			//
 			this.InitializeComponent();
 
 			// ツリーを作成する
-			//
 			this.parserNode = new TreeNode("パーサー", 0, 0);
 			// A root's Tag is the collection, while a child's Tag is a Script;
 			// treeScript_AfterSelect branches on which type it finds.
@@ -49,14 +46,11 @@ namespace mixibrowse.ui {
 			// Roots are shown checked, and treeScript_BeforeCheck stops anyone from unchecking
 			// them.
 			this.parserNode.Checked = true;
-			//
 			InitNode(this.parserNode, this.mixiBrowseScripts.ParserScriptCollection);
 
-			//
 			this.utilNode = new TreeNode("ユーティリティ", 0, 0);
 			this.utilNode.Tag = this.mixiBrowseScripts.UtilScriptCollection;
 			this.utilNode.Checked = true;
-			//
 			InitNode(this.utilNode, this.mixiBrowseScripts.UtilScriptCollection);
 		}
 
@@ -66,24 +60,17 @@ namespace mixibrowse.ui {
 		/// same index order.
 		/// </summary>
 		private void InitNode(TreeNode parent, IOScriptCollection collction) {
-			//
 			this.treeScript.Nodes.Add(parent);
 
-			//
 			foreach(Script script in collction) {
-				//
 				TreeNode node = new TreeNode(script.ClassName, 1, 1);
-				//
 				node.Checked = script.Enabled;
 				// Nothing else in the dialog changes the Script; enablement is written back only
 				// by SaveNode.
 				node.Tag = script;
-				//
 				parent.Nodes.Add(node);
 			}
-			//
 			parent.Expand();
-			//
 		}
 
 		/// <summary>
@@ -259,38 +246,25 @@ namespace mixibrowse.ui {
 		/// are kept.
 		/// </summary>
 		private void buttonOK_Click(object sender, EventArgs e) {
-			//
 			SaveNode(this.parserNode, this.mixiBrowseScripts.ParserScriptCollection);
 			SaveNode(this.utilNode, this.mixiBrowseScripts.UtilScriptCollection);
-			//
 			this.Close();
 		}
 
 		private void treeScript_AfterSelect(object sender, TreeViewEventArgs e) {
-			//
 			object obj = e.Node.Tag;
-			//
 			if(obj is IOScriptCollection) {
-				//
 				string path = ((IOScriptCollection)obj).FolderPath;
-				//
 				this.pictureIcon.Image = this.imageList.Images[0];
-				//
 				this.textName.Text = obj is ParserScriptCollection ?
 					"パーサー\r\nページを解析して情報を取得するスクリプトの一覧です。" :
 					"ユーティリティー\r\nパーサースクリプトから使用できるスクリプトの一覧です。\n";
-				//
 				this.textPath.Text = path + "\\";
-				//
 			}
 			else if(obj is Script) {
-				//
 				string path = ((Script)obj).SourcePath;
-				//
 				this.pictureIcon.Image = this.imageList.Images[1];
-				//
 				this.textName.Text = Path.GetFileName(path);
-				//
 				this.textPath.Text = path;
 			}
 		}
@@ -300,14 +274,10 @@ namespace mixibrowse.ui {
 		/// <param name="parent"></param>
 		/// <param name="collection"></param>
 		private void SaveNode(TreeNode parent, IOScriptCollection collection) {
-			//
 			for(int i = 0; i < Math.Max(collection.Count, parent.Nodes.Count); i++) {
-				//
 				collection[i].Enabled = parent.Nodes[i].Checked;
 			}
-			//
 			collection.Save();
-			//
 			collection.RunEnabledItem();
 		}
 
@@ -316,9 +286,7 @@ namespace mixibrowse.ui {
 		/// toggles.
 		/// </summary>
 		private void treeScript_BeforeCheck(object sender, TreeViewCancelEventArgs e) {
-			//
 			if(e.Node == this.utilNode || e.Node == this.parserNode) {
-				//
 				e.Cancel = true;
 			}
 		}
