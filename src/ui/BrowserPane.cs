@@ -42,9 +42,9 @@ namespace mixibrowse.ui {
             set {
                 // The value is stored before the event is raised, so handlers see the new value.
                 // Setting an unchanged value raises nothing.
-                bool bf = this.forwardable != value;
+                bool changed = this.forwardable != value;
                 this.forwardable = value;
-                if (bf && this.forwardableChanged != null)
+                if (changed && this.forwardableChanged != null)
                     this.forwardableChanged(value);
             }
         }
@@ -53,9 +53,9 @@ namespace mixibrowse.ui {
                 return backable;
             }
             set {
-                bool bl = this.backable != value;
+                bool changed = this.backable != value;
                 this.backable = value;
-                if (bl && this.backableChanged != null)
+                if (changed && this.backableChanged != null)
                     this.backableChanged(value);
             }
         }
@@ -77,7 +77,7 @@ namespace mixibrowse.ui {
 			// Without a main form or tab collection (テスト中), no tab events are subscribed and the
 			// pane holds no tabs.
 			try {
-				this.collection = (TabCollection)this.mainForm.TabCollection;
+				this.collection = this.mainForm.TabCollection;
 				this.collection.OnInsert += 
                     new TabCollectionActionHandler(this.collection_OnInsert);
 				this.collection.OnRemove += 
@@ -191,7 +191,7 @@ namespace mixibrowse.ui {
                 return;
             }
 
-            this.curTab = (Tab)this.collection[this.currentIndex];
+            this.curTab = this.collection[this.currentIndex];
             try {
                 this.curWebBrowser = this.curTab.MxWebBrowser;
 
@@ -415,12 +415,12 @@ namespace mixibrowse.ui {
         #region IDocHostUIHandler メンバ
         public Win32.HRESULT ShowContextMenu(uint dwID, ref Win32.POINT ppt, object pcmdtReserved, object pdispReserved) {
             try {
-                IHTMLDocument2 o = (IHTMLDocument2)this.curWebBrowser.Document;
+                IHTMLDocument2 document = (IHTMLDocument2)this.curWebBrowser.Document;
                 Point pt = new Point(ppt.x, ppt.y);
                 // ppt is in screen coordinates. It is converted to client coordinates and then
                 // offset by the browser's position for ElementFromPoint.
                 pt = this.curWebBrowser.PointToClient(pt);
-                IHTMLElement elm = (IHTMLElement)o.ElementFromPoint(
+                IHTMLElement elm = (IHTMLElement)document.ElementFromPoint(
                     pt.X - this.curWebBrowser.Left, pt.Y - this.curWebBrowser.Top);
 
                 string url = null;

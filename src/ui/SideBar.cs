@@ -266,7 +266,7 @@ namespace mixibrowse.ui
 
 			TabPage tabPage = componentToNode[tab] as TabPage;
 			// The same map holds TreeNodes, so a non-page entry for a tab object is ignored.
-			if(tabPage == null) return;;
+			if(tabPage == null) return;
 
 			tabPage.Name = tab.Name;
 			
@@ -412,9 +412,9 @@ namespace mixibrowse.ui
 			}catch{
 			}
 
-			object obj = link.TargetObject;
-			if(obj != null) {
-				node.ImageIndex = node.SelectedImageIndex = MixiObject.TypeToIconIndex(((MixiPage)obj).Type);
+			MixiPage target = link.TargetObject;
+			if(target != null) {
+				node.ImageIndex = node.SelectedImageIndex = MixiObject.TypeToIconIndex(target.Type);
 			}	
 			
 			if (collection!=null) {
@@ -436,10 +436,10 @@ namespace mixibrowse.ui
 
 		private void tree_ItemClick(object sender, TreeClickEventArgs e){
 			// 左クリックなら展開，折りたたみ
-			if((int)e.Button == (int)MouseButtons.Left){
+			if(e.Button == MouseButtons.Left){
 				TreeNode node = e.Node;
 				treeNodeClicked(node);
-			}else if((int)e.Button == (int)MouseButtons.Right){
+			}else if(e.Button == MouseButtons.Right){
 				Point mousePoint = Cursor.Position;
 				mousePoint = PointToClient(mousePoint);
 				MixiObject mixiObject = e.Node.Tag as MixiObject;
@@ -479,20 +479,20 @@ namespace mixibrowse.ui
 
 			if(obj.IsLeaf){
 				if(obj is MixiObjectLink){
-					MixiPage o = ((MixiObjectLink)obj).TargetObject;
-					if (o != null){
+					MixiPage page = ((MixiObjectLink)obj).TargetObject;
+					if (page != null){
 						string targetPage;
 						// Absolute http URLs are used as they are; any other URL is treated as
 						// relative to Settings.UrlPrefix.
-						if(o.Url.StartsWith("http://")){
-							targetPage = o.Url;
+						if(page.Url.StartsWith("http://")){
+							targetPage = page.Url;
 						}else{
-							targetPage = Settings.UrlPrefix + o.Url;
+							targetPage = Settings.UrlPrefix + page.Url;
 						}
 						mainForm.BrowserPane.OpenPage(targetPage, MixiBrowse.Settings.WindowSidebar);
-						o.Visited = true;
-						if(o.Updated){
-							o.Updated = false;
+						page.Visited = true;
+						if(page.Updated){
+							page.Updated = false;
 						}
 						// Greys the node at once rather than waiting for a change notification
 						// from the page.

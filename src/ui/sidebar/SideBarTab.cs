@@ -112,7 +112,7 @@ namespace mixibrowse.ui.sidebar {
 			// runs tree_AfterExpand or tree_AfterCollaspe.
 			if (mo.IsLeaf) {
 				if (mo is MixiObjectLink) {
-					MixiPage page = ((MixiObjectLink)mo).TargetObject as MixiPage;
+					MixiPage page = ((MixiObjectLink)mo).TargetObject;
                     if (page != null) {
                         string url = page.Url.StartsWith("http://")? page.Url : Settings.UrlPrefix + page.Url;
                         mainForm.BrowserPane.OpenPage(url, MixiBrowse.Settings.WindowSidebar);
@@ -139,10 +139,10 @@ namespace mixibrowse.ui.sidebar {
 		}
 
 		private void SetFolderIcon(TreeViewEventArgs e) {
-			// Both indices are set so the icon stays the same when the node is selected. Index 2
-			// follows a collapse and index 1 an expand.
+			// Both indices are set so the icon stays the same when the node is selected. The opened
+			// folder icon follows a collapse and the closed one an expand.
 			e.Node.ImageIndex = e.Node.SelectedImageIndex = 
-				(e.Action == TreeViewAction.Collapse)? 2 : 1;
+				(e.Action == TreeViewAction.Collapse)? SideBar.FOLDER_OPENED : SideBar.FOLDER_CLOSED;
 		}
     }
 }
