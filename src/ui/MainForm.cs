@@ -702,7 +702,7 @@ namespace mixibrowse.ui {
 			this.menuTour.Index = 10;
 			this.menuTour.Shortcut = System.Windows.Forms.Shortcut.CtrlM;
 			this.menuTour.Text = "巡回(&T)";
-			this.menuTour.Click += new System.EventHandler(this.menumenuTour_Click);
+			this.menuTour.Click += new System.EventHandler(this.menuTour_Click);
 			// 
 			// menuPeriodicTour
 			// 
@@ -1666,7 +1666,7 @@ namespace mixibrowse.ui {
 
 			item.Stop();
 		}
-		private void menumenuTour_Click(object sender, System.EventArgs e) {
+		private void menuTour_Click(object sender, System.EventArgs e) {
 			this.Tour();
 		}
 		private void menuPeriodicTour_Click(object sender, System.EventArgs e) {
