@@ -82,8 +82,8 @@ namespace mixibrowse.ui {
                     new TabCollectionActionHandler(this.collection_OnInsert);
 				this.collection.OnRemove += 
                     new TabCollectionActionHandler(this.collection_OnRemove);
-				this.collection.SelectedIndexChenged +=
-                    new System.EventHandler(this.collection_SelectedIndexChenged);
+				this.collection.SelectedIndexChanged +=
+                    new System.EventHandler(this.collection_SelectedIndexChanged);
 			}
 			catch (NullReferenceException) { // テスト中
 			}
@@ -137,7 +137,7 @@ namespace mixibrowse.ui {
             
             browser.StatusTextChange += new AxSHDocVw.DWebBrowserEvents2_StatusTextChangeEventHandler(this.wb_StatusTextChange);
             browser.NewWindow2 += new AxSHDocVw.DWebBrowserEvents2_NewWindow2EventHandler(this.wb_NewWindow2);
-            browser.FowardableChanged += new BrowserBooleanChanged(this.wb_ForwardableChanged);
+            browser.ForwardableChanged += new BrowserBooleanChanged(this.wb_ForwardableChanged);
             browser.BackableChanged += new BrowserBooleanChanged(this.wb_BackableChanged);
             this.Controls.Add(browser);
             try {
@@ -282,7 +282,7 @@ namespace mixibrowse.ui {
             this.Controls.Remove(tab.MxWebBrowser);
             tab.MxWebBrowser = null;
         }
-        private void collection_SelectedIndexChenged(object sender, System.EventArgs e) {
+        private void collection_SelectedIndexChanged(object sender, System.EventArgs e) {
             this.UpdateCurrentTab();
         }
 

@@ -179,7 +179,7 @@ namespace mixibrowse.ui {
 			this.tabCollection = new TabCollection();
 			tabCollection.OnInsert += new TabCollectionActionHandler(tabCollection_OnInsert);
 			tabCollection.OnRemove += new TabCollectionActionHandler(tabCollection_OnRemove);
-			tabCollection.SelectedIndexChenged += new EventHandler(tabCollection_SelectedIndexChenged);
+			tabCollection.SelectedIndexChanged += new EventHandler(tabCollection_SelectedIndexChanged);
 
 			//
 			// Windows フォーム デザイナ サポートに必要です。
@@ -1259,7 +1259,7 @@ namespace mixibrowse.ui {
 				MixiBrowse.Log.AppendError(ex.ToString(), "タブ");
 			}
 		}
-		private void tabCollection_SelectedIndexChenged(object sender, EventArgs e) {
+		private void tabCollection_SelectedIndexChanged(object sender, EventArgs e) {
 			int index = tabCollection.SelectedIndex;
 			tabControl.SelectedIndex = index;
 			UpdateTab(index);

@@ -23,7 +23,7 @@ namespace mixibrowse.ui {
 
 		private ContextMenu contextPerson;
 		private ContextMenu contextFolder;
-		private MenuItem menuSeperator1;
+		private MenuItem menuSeparator1;
 		private MenuItem menuSeparator2;
 		private MenuItem menuOpenUrl;
 		private MenuItem menuViewPhoto;
@@ -91,7 +91,7 @@ namespace mixibrowse.ui {
 			this.menuViewPhoto = new System.Windows.Forms.MenuItem();
 			this.menuViewDiary = new System.Windows.Forms.MenuItem();
 			this.menuViewReview = new System.Windows.Forms.MenuItem();
-			this.menuSeperator1 = new System.Windows.Forms.MenuItem();
+			this.menuSeparator1 = new System.Windows.Forms.MenuItem();
 			this.menuSendMessage = new System.Windows.Forms.MenuItem();
 			this.menuSeparator2 = new System.Windows.Forms.MenuItem();
 			this.menuViewMyMixi = new System.Windows.Forms.MenuItem();
@@ -108,7 +108,7 @@ namespace mixibrowse.ui {
 																						  this.menuViewPhoto,
 																						  this.menuViewDiary,
 																						  this.menuViewReview,
-																						  this.menuSeperator1,
+																						  this.menuSeparator1,
 																						  this.menuSendMessage,
 																						  this.menuSeparator2,
 																						  this.menuViewMyMixi,
@@ -139,10 +139,10 @@ namespace mixibrowse.ui {
 			this.menuViewReview.Text = "おすすめレビュー(&R)";
 			this.menuViewReview.Click += new System.EventHandler(this.menu_ClickHandler);
 			// 
-			// menuSeperator1
+			// menuSeparator1
 			// 
-			this.menuSeperator1.Index = 4;
-			this.menuSeperator1.Text = "-";
+			this.menuSeparator1.Index = 4;
+			this.menuSeparator1.Text = "-";
 			// 
 			// menuSendMessage
 			// 

@@ -55,10 +55,10 @@ namespace mixibrowse.ui {
 		private void OnCommandStatusChange(object sender, AxSHDocVw.DWebBrowserEvents2_CommandStateChangeEvent e) {
 			switch (e.command) {
 				case 1 :
-					bool fowardChanged = this.forwardable != e.enable;
+					bool forwardChanged = this.forwardable != e.enable;
 					this.forwardable = e.enable;
-					if(fowardChanged && this.fowardableChangedHandler != null) {
-						this.fowardableChangedHandler(this, this.forwardable);
+					if(forwardChanged && this.forwardableChangedHandler != null) {
+						this.forwardableChangedHandler(this, this.forwardable);
 					}
 					break ;
 				case 2 :
@@ -172,19 +172,19 @@ namespace mixibrowse.ui {
 		private bool forwardable;
 
 		private Tab tab;
-        private BrowserBooleanChanged fowardableChangedHandler;
+        private BrowserBooleanChanged forwardableChangedHandler;
         private BrowserBooleanChanged backableChangedHandler;
 
-		public event BrowserBooleanChanged FowardableChanged {
+		public event BrowserBooleanChanged ForwardableChanged {
 			// Synchronized accessors lock on the instance, so concurrent add and remove calls
 			// cannot lose a handler.
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add {
-				fowardableChangedHandler = (BrowserBooleanChanged)Delegate.Combine(fowardableChangedHandler, value);
+				forwardableChangedHandler = (BrowserBooleanChanged)Delegate.Combine(forwardableChangedHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove {
-				fowardableChangedHandler = (BrowserBooleanChanged)Delegate.Remove(fowardableChangedHandler, value);
+				forwardableChangedHandler = (BrowserBooleanChanged)Delegate.Remove(forwardableChangedHandler, value);
 			}
 		}
 		public event BrowserBooleanChanged BackableChanged {

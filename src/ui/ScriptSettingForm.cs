@@ -59,10 +59,10 @@ namespace mixibrowse.ui {
 		/// Adds the root, then one child per script in collection order. SaveNode relies on that
 		/// same index order.
 		/// </summary>
-		private void InitNode(TreeNode parent, IOScriptCollection collction) {
+		private void InitNode(TreeNode parent, IOScriptCollection collection) {
 			this.treeScript.Nodes.Add(parent);
 
-			foreach(Script script in collction) {
+			foreach(Script script in collection) {
 				TreeNode node = new TreeNode(script.ClassName, 1, 1);
 				node.Checked = script.Enabled;
 				// Nothing else in the dialog changes the Script; enablement is written back only

@@ -461,7 +461,7 @@ namespace mixibrowse.ui
 			}
 		}
 
-		private void tree_AfterCollaspe(object sender, TreeViewEventArgs e){
+		private void tree_AfterCollapse(object sender, TreeViewEventArgs e){
 			SetFolderIcon(e);
 			if(e.Node.Tag is MixiObjectComposite){
 				((MixiObjectComposite)e.Node.Tag).Expanded = false;
@@ -633,7 +633,7 @@ namespace mixibrowse.ui
 			newTreeView.KeyDown += new KeyEventHandler(this.tree_KeyDown);
 			newTreeView.TreeClick += new TreeClickEventHandler(this.tree_ItemClick);
 			newTreeView.AfterExpand += new TreeViewEventHandler(this.tree_AfterExpand);
-			newTreeView.AfterCollapse += new TreeViewEventHandler(this.tree_AfterCollaspe);
+			newTreeView.AfterCollapse += new TreeViewEventHandler(this.tree_AfterCollapse);
 			newTreeView.CustomDraw = false;
 
 			newTabPage.Controls.Add(newTreeView);	

@@ -51,7 +51,7 @@ namespace mixibrowse.ui
 
 		public event TabCollectionActionHandler OnInsert;
 		public event TabCollectionActionHandler OnRemove;
-		public event EventHandler SelectedIndexChenged;
+		public event EventHandler SelectedIndexChanged;
 
 		public Tab this[int index] {
 			get { return (Tab)list[index]; }
@@ -70,7 +70,7 @@ namespace mixibrowse.ui
 			set {
 				if (selectedIndex != value) {
 					selectedIndex = value;
-					RaiseSelectedIndexChenged();
+					RaiseSelectedIndexChanged();
 				}
 			}
 		}
@@ -85,7 +85,7 @@ namespace mixibrowse.ui
 
 			if (MixiBrowse.Settings.WindowActivate || selectedIndex == -1) {
 				selectedIndex = index;
-				RaiseSelectedIndexChenged();
+				RaiseSelectedIndexChanged();
 			}
 			else if (index <= selectedIndex) {
 				SelectedIndex = selectedIndex + 1;
@@ -124,11 +124,11 @@ namespace mixibrowse.ui
 			}
 
 			if (OnRemove != null) OnRemove(this, index, tab);
-			RaiseSelectedIndexChenged();
+			RaiseSelectedIndexChanged();
 		}
 
-		void RaiseSelectedIndexChenged() {
-			if (SelectedIndexChenged != null) SelectedIndexChenged(this, EventArgs.Empty);
+		void RaiseSelectedIndexChanged() {
+			if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace mixibrowse.Tests
 			MixiBrowse.Settings.WindowActivate = false;
 			Tab selected = tabs[1];
 			int raised = 0;
-			tabs.SelectedIndexChenged += delegate { raised++; };
+			tabs.SelectedIndexChanged += delegate { raised++; };
 			tabs.Insert(0, new Tab());
 
 			Assert.Same(selected, tabs[tabs.SelectedIndex]);

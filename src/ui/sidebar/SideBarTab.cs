@@ -56,7 +56,7 @@ namespace mixibrowse.ui.sidebar {
             treeView.KeyDown += new KeyEventHandler(this.tree_KeyDown);
             treeView.TreeClick += new TreeClickEventHandler(this.tree_ItemClick);
             treeView.AfterExpand += new TreeViewEventHandler(this.tree_AfterExpand);
-            treeView.AfterCollapse += new TreeViewEventHandler(this.tree_AfterCollaspe);
+            treeView.AfterCollapse += new TreeViewEventHandler(this.tree_AfterCollapse);
 			treeView.CustomDraw = true;
 
 			this.Controls.Add(this.treeView);
@@ -94,7 +94,7 @@ namespace mixibrowse.ui.sidebar {
 			((MixiObjectComposite)(e.Node.Tag)).Expanded = true;
 		}
 
-		private void tree_AfterCollaspe(object sender, TreeViewEventArgs e) {
+		private void tree_AfterCollapse(object sender, TreeViewEventArgs e) {
 			this.SetFolderIcon(e);
 			if (e.Node.Tag is MixiObjectComposite)
 				((MixiObjectComposite)(e.Node.Tag)).Expanded = false;
@@ -109,7 +109,7 @@ namespace mixibrowse.ui.sidebar {
 			MixiObjectComponent mo = selectedNode.Tag as MixiObjectComponent;
             
 			// Leaf links open their target page. Any other node toggles open and closed, which
-			// runs tree_AfterExpand or tree_AfterCollaspe.
+			// runs tree_AfterExpand or tree_AfterCollapse.
 			if (mo.IsLeaf) {
 				if (mo is MixiObjectLink) {
 					MixiPage page = ((MixiObjectLink)mo).TargetObject;
