@@ -20,47 +20,47 @@ namespace mixibrowse.Object
         }
 
         public void Init() {
-            MixiObjectTab tab1 = (MixiObjectTab) MixiObjectTab.Create(
+            MixiObjectTab latestTab = (MixiObjectTab) MixiObjectTab.Create(
                 MixiObjectType.Tab, "最新"
             );
-            MixiObjectTab tab2 = (MixiObjectTab) MixiObjectTab.Create(
+            MixiObjectTab favoriteTab = (MixiObjectTab) MixiObjectTab.Create(
                 MixiObjectType.Tab, "お気に入り"
             );
-            Children.Add(tab1);
-            Children.Add(tab2);
+            Children.Add(latestTab);
+            Children.Add(favoriteTab);
 
             // Each folder sets ScriptFileName first, which throws if the script collection rejects
             // nothing but an empty name; an unknown script leaves the folder without a tour.
-            MixiObjectFolder newDairyFolder = new MixiObjectFolder("最新の日記");
-            newDairyFolder.ScriptFileName = "diary.js";
-            newDairyFolder.TourEnabled = true;
+            MixiObjectFolder newDiaryFolder = new MixiObjectFolder("最新の日記");
+            newDiaryFolder.ScriptFileName = "diary.js";
+            newDiaryFolder.TourEnabled = true;
             // With 15 as the limit, a folder keeps the newest 15 items after a tour.
-            newDairyFolder.MaxChildren = 15;
-            tab1.Children.Add(newDairyFolder);
+            newDiaryFolder.MaxChildren = 15;
+            latestTab.Children.Add(newDiaryFolder);
             
             MixiObjectFolder diaryCommentFolder = new MixiObjectFolder("日記コメント記入履歴");
             diaryCommentFolder.ScriptFileName = "diarycomment.js";
             diaryCommentFolder.TourEnabled = true;
             diaryCommentFolder.MaxChildren = 15;
-            tab1.Children.Add(diaryCommentFolder);
+            latestTab.Children.Add(diaryCommentFolder);
 
             MixiObjectFolder communityBBSFolder = new MixiObjectFolder("コミュニティ最新書き込み");
             communityBBSFolder.ScriptFileName = "communitybbs.js";
             communityBBSFolder.TourEnabled = true;
             communityBBSFolder.MaxChildren = 15;
-            tab1.Children.Add(communityBBSFolder);
+            latestTab.Children.Add(communityBBSFolder);
 
             MixiObjectFolder myDiaryCommentFolder = new MixiObjectFolder("最近の書き込み");
             myDiaryCommentFolder.ScriptFileName = "mydiarycomment.js";
             myDiaryCommentFolder.TourEnabled = true;
             myDiaryCommentFolder.MaxChildren = 15;
-            tab1.Children.Add(myDiaryCommentFolder);
+            latestTab.Children.Add(myDiaryCommentFolder);
 
             MixiObjectFolder ashiatoFolder = new MixiObjectFolder("あしあと");
             ashiatoFolder.ScriptFileName = "ashiato.js";
             ashiatoFolder.TourEnabled = true;
             ashiatoFolder.MaxChildren = 15;
-            tab1.Children.Add(ashiatoFolder);
+            latestTab.Children.Add(ashiatoFolder);
         }
 
         public void Save(string filePath) {
